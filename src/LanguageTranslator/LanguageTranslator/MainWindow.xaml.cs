@@ -243,6 +243,9 @@ public partial class MainWindow : Window
             }
         }
 
+        foreach (TranslatorListItem Item in TranslatorLVI.Items)
+            Item.TranslatedMessage = string.Empty;
+
         TranslatedMessages.ForEach((ArrayItem) =>
         {
             foreach (var Item in TranslatorLVI.Items.Cast<TranslatorListItem>().Where(TLI => TLI.Item == ArrayItem[0]))
