@@ -152,27 +152,27 @@ public partial class MainWindow : Window
             SW.WriteLine("TranslatedLanguage:{0}", TranslatedLangTB.Text);
             SW.WriteLine();
 
-            foreach (var Item in TranslatorLVI.Items)
+            foreach (TranslatorListItem Item in TranslatorLVI.Items)
             {
-                if (!string.IsNullOrEmpty((Item as TranslatorListItem).TranslatedMessage))
+                if (!string.IsNullOrEmpty(Item.TranslatedMessage))
                 {
                     if (string.IsNullOrEmpty(CurrentSector))
                     {
-                        CurrentSector = (Item as TranslatorListItem).Sector;
+                        CurrentSector = Item.Sector;
                         SW.WriteLine("[{0}]", CurrentSector);
                     }
                     else
                     {
-                        if (CurrentSector != (Item as TranslatorListItem).Sector)
+                        if (CurrentSector != Item.Sector)
                         {
                             SW.WriteLine("[/{0}]", CurrentSector);
-                            CurrentSector = (Item as TranslatorListItem).Sector;
+                            CurrentSector = Item.Sector;
                             SW.WriteLine("[{0}]", CurrentSector);
                         }
                     }
                     SW.WriteLine("<new>");
-                    SW.WriteLine("Item|{0}", (Item as TranslatorListItem).Item);
-                    SW.WriteLine("Message|{0}", (Item as TranslatorListItem).TranslatedMessage);
+                    SW.WriteLine("Item|{0}", Item.Item);
+                    SW.WriteLine("Message|{0}", Item.TranslatedMessage);
                     SW.WriteLine("</new>");
                 }
             }
@@ -250,7 +250,7 @@ public partial class MainWindow : Window
         {
             foreach (var Item in TranslatorLVI.Items.Cast<TranslatorListItem>().Where(TLI => TLI.Item == ArrayItem[0]))
             {
-                (Item as TranslatorListItem).TranslatedMessage = ArrayItem[1];
+                Item.TranslatedMessage = ArrayItem[1];
             }
         });
     }
@@ -295,9 +295,9 @@ public partial class MainWindow : Window
 
     private void button1_Click(object sender, RoutedEventArgs e)
     {
-        foreach (var Item in TranslatorLVI.Items)
+        foreach (TranslatorListItem Item in TranslatorLVI.Items)
         {
-            (Item as TranslatorListItem).TranslatedMessage = "Yelp!";
+            Item.TranslatedMessage = "Yelp!";
         }
     }
 
