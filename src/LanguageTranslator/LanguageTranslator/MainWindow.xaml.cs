@@ -130,8 +130,7 @@ public partial class MainWindow : Window
                 RestoreDirectory  = true
             };
 
-            bool? ReturnState = SFD.ShowDialog();
-            if (ReturnState.GetValueOrDefault() && ReturnState.HasValue)
+            if (SFD.ShowDialog() == true)
             {
                 TargetFileTB.Text = SFD.FileName;
                 SaveTargetFile(SFD.FileName);
@@ -193,8 +192,7 @@ public partial class MainWindow : Window
             RestoreDirectory  = true
         };
 
-        bool? ReturnState = OFD.ShowDialog();
-        if (ReturnState.GetValueOrDefault() && ReturnState.HasValue)
+        if (OFD.ShowDialog() == true)
         {
             TargetFileTB.Text = OFD.FileName;
             LoadTargetFile(OFD.FileName);
