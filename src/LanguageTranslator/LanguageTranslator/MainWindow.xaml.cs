@@ -267,14 +267,14 @@ public partial class MainWindow : Window
 
     private void CloseTB_MouseEnter(object sender, MouseEventArgs e)
     {
-        CloseEllipse.Fill      = new SolidColorBrush(System.Windows.Media.Colors.Crimson);
-        CloseTB.Foreground     = new SolidColorBrush(System.Windows.Media.Colors.White);
+        CloseEllipse.Fill      = new SolidColorBrush(Colors.Crimson);
+        CloseTB.Foreground     = new SolidColorBrush(Colors.White);
     }
 
     private void CloseTB_MouseLeave(object sender, MouseEventArgs e)
     {
-        CloseEllipse.Fill      = new SolidColorBrush(System.Windows.Media.Colors.Transparent);
-        CloseTB.Foreground     = new SolidColorBrush(System.Windows.Media.Colors.Black);
+        CloseEllipse.Fill      = new SolidColorBrush(Colors.Transparent);
+        CloseTB.Foreground     = new SolidColorBrush(Colors.Black);
     }
 
     private void CloseTB_MouseUp(object sender, MouseButtonEventArgs e)
